@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class PushHandler : MonoBehaviour
+{
+
+	public GameObject errorPrefab;
+	public string pushWooshId, status, token;
+
+	void Start()
+	{
+
+	}
+
+	public void RegisterForPushNotifications()
+	{
+
+	}
+
+	private void showError(string message)
+	{
+		// Requires a scene object named exactly Canvas.
+		GameObject canvas = GameObject.Find("Canvas");
+		GameObject ErrorPopup = Instantiate(errorPrefab);
+		DynamicErrorPanel popup = ErrorPopup.GetComponent<DynamicErrorPanel>();
+		// false keeps the prefab's local layout instead of its world position.
+		popup.transform.SetParent(canvas.transform, false);
+		popup.SetTexts("Ny meddelelse", message);
+		popup.Open();
+	}
+
+
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+using System;
+
+public class ServerQuiz {
+  public int id;
+  public string title;
+  public string question;
+  public List<string> answers;
+
+  /*
+   * CONSTRUCTOR - Extracts all the needed quiz information from a raw server response
+   */
+  public ServerQuiz(ServerResponse data) {
+    id = Convert.ToInt32(data.getValue<object>("id"));
+    title = data.getValue<string>("title");
+
+    question = data.getValue<string>("question");
+
+    try {
+      var ans = data.getValue<object>("answers");
+      var answerList = (List<object>)ans;
+      var strings = (from x in answerList
+                     select (string)x).ToList<string>();
+      answers = strings;      
+    } catch (InvalidCastException e) {
+      throw new ServerResponse.InvalidResponseException("Invalid answers value: " + e.Message, data.data);
+    }
+  }
+}
