@@ -91,8 +91,7 @@ public class CameraSceneController : MonoBehaviour {
     // Event triggered from the "accept legal conditions" button
     public void LegalAccept()
     {
-        // This key differs from TERMS_ACCEPTED, which StartRegularCameraFlow checks.
-        PlayerPrefs.SetInt("LegalAccept", 1);
+        PlayerPrefs.SetInt(MAppConstants.TERMS_ACCEPTED, 1);
 
         // Navigate to campaign introduction screen
         base.gameObject.GetComponent<NavigationController>().navigateToPanel(introScreen2);

@@ -19,7 +19,7 @@ public class OCRWebservice : MonoBehaviour {
 	private string licenseCode = "<OCR_LICENSE_CODE>";
 	private string userName = "<OCR_USER_NAME>";
 
-	private string ocrURL = "https://www.ocrwebservice.com/restservices/processDocument?gettext=true&language=danish,english";
+	public string ocrURL = "https://www.ocrwebservice.com/restservices/processDocument?gettext=true&language=danish,english";
 
 	private string result = string.Empty;
 

@@ -25,7 +25,7 @@ public class WinScreen : MonoBehaviour {
 		}
 		if (prize.type == ServerPrize.Type.Code) {
 			code.text = prize.code.Replace ("$n", "\n");
-		} else if (prize.type == ServerPrize.Type.OneTimeLink) {
+		} else if (prize.type == ServerPrize.Type.Link) {
 			code.text = prize.link;
 		}
 	}

@@ -1,0 +1,5 @@
+/// <summary>
+/// The result of a task that has no value.
+/// </summary>
+public class AsyncVoid {
+}
