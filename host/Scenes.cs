@@ -15,6 +15,7 @@ namespace Host
         {
             errorPrefab = Player.MakePrefab(ErrorPanel);
             Player.RegisterScene(MAppConstants.SCENE_MAIN, MainScene);
+            Player.RegisterScene(MAppConstants.SCENE_ONBOARDING, OnboardingScene);
         }
 
         static GameObject ErrorPanel()
@@ -39,6 +40,47 @@ namespace Host
             wait.button = Button("retry", wait.transform, wait.tryAgain, "Prøv igen").gameObject;
             wait.button.GetComponent<Button>().onClick.AddListener(mApp.retry);
             mApp.waitScreen = wait;
+        }
+    
+        static SlideIndexIndicator Indicator(string name, Transform parent, int pages)
+        {
+            var indicator = Add<SlideIndexIndicator>(name, parent);
+            indicator.numberOfIndicators = pages;
+            indicator.iconActive = Sprite("dotActive");
+            indicator.iconPassive = Sprite("dotPassive");
+            return indicator;
+        }
+
+        static SwipeDetector Swipes(string name, Transform parent)
+        {
+            var swipes = Add<SwipeDetector>(name, parent);
+            swipes.onSwipeStart = new SwipeDetector.UpdateEvent();
+            swipes.onUpdate = new SwipeDetector.UpdateEvent();
+            swipes.onSwipeEnd = new SwipeDetector.SwipeEvent();
+            return swipes;
+        }
+
+        static void OnboardingScene()
+        {
+            var canvas = Canvas();
+            var control = Add<OnboardingSceneControl>("onboarding", canvas.transform);
+            for (int i = 1; i <= 4; i++)
+            {
+                var slide = Panel<Panel>("slide" + i, canvas.transform);
+                Label("slideText" + i, slide.transform, "Trin " + i);
+                control.slides.Add(slide.gameObject);
+            }
+            var icon = Node("slideIcon", control.slides[1].transform);
+            var rotate = control.slides[1].AddComponent<UIAnimationRotate>();
+            rotate.target = icon;
+            rotate.endPos = 360f;
+            Button("done", control.slides[3].transform, control.Complete, "Kom i gang");
+            control.slideIndexIndicator = Indicator("slideIndicator", canvas.transform, 4).gameObject;
+            control.skip = Button("skip", canvas.transform, control.SkipToLastSlide, "Spring over").gameObject;
+            var swipes = Swipes("swipes", canvas.transform);
+            swipes.onSwipeStart.AddListener(control.onSwipeStart);
+            swipes.onUpdate.AddListener(control.onSwipeUpdate);
+            swipes.onSwipeEnd.AddListener(control.onSwipeEnd);
         }
     }
 }
