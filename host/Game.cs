@@ -35,7 +35,7 @@ namespace Host
         public static void Click(string name, int index = 1)
         {
             var button = Find(name, index).GetComponent<Button>();
-            if (button == null || !button.enabled || !button.interactable) throw new InvalidOperationException(name + " is not a button that can be clicked");
+            if (button == null || !clickable(button)) throw new InvalidOperationException(name + " is not a button that can be clicked");
             button.onClick.Invoke();
         }
 
@@ -72,18 +72,40 @@ namespace Host
             Player.sceneObjects.Select(o => o.GetComponent<Pushwoosh>()).First(p => p != null).deliverPush(message);
         }
 
+        static bool clickable(Button button)
+        {
+            bool blocked = false;
+            for (var t = button.transform; t != null; t = t.parent)
+            {
+                var group = t.GetComponent<CanvasGroup>();
+                blocked |= group != null && !group.interactable;
+            }
+            return button.enabled && button.interactable && !blocked;
+        }
+
+        /// <summary>Not inside a panel that is off screen.</summary>
+        static bool visible(GameObject go)
+        {
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                var panel = t.GetComponent<Panel>();
+                if (panel != null && !onScreen(panel)) return false;
+            }
+            return true;
+        }
+
         static bool onScreen(Panel panel) { return panel.gameObject.activeInHierarchy && Math.Abs(panel.animatablePosition - 0.5f) < 0.01f; }
 
         public static string Screen()
         {
-            var live = Player.sceneObjects.Where(o => o.activeInHierarchy).ToList();
+            var live = Player.sceneObjects.Where(o => o.activeInHierarchy && visible(o)).ToList();
             var s = new StringBuilder();
             s.AppendLine("scene: " + Player.sceneName);
-            s.AppendLine("panels: " + string.Join(", ", live.SelectMany(o => o.GetComponents<Panel>()).Where(onScreen).Select(p => p.name)));
+            s.AppendLine("panels: " + string.Join(", ", Player.sceneObjects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Panel>()).Where(onScreen).Select(p => p.name)));
             foreach (var t in live.SelectMany(o => o.GetComponents<Text>()).Where(t => t.text.Length > 0)) s.AppendLine("text " + t.name + ": " + t.text.Replace("\n", " | "));
             foreach (var i in live.SelectMany(o => o.GetComponents<Image>()).Where(i => i.sprite != null)) s.AppendLine("image " + i.name + ": " + i.sprite.name);
             foreach (var i in live.SelectMany(o => o.GetComponents<InputField>())) s.AppendLine("input " + i.name + ": " + i.text);
-            s.AppendLine("buttons: " + string.Join(", ", live.SelectMany(o => o.GetComponents<Button>()).Select(b => b.name + (b.interactable && b.enabled ? "" : " (off)"))));
+            s.AppendLine("buttons: " + string.Join(", ", live.SelectMany(o => o.GetComponents<Button>()).Select(b => b.name + (clickable(b) ? "" : " (off)"))));
             foreach (var l in Player.guiLabels) s.AppendLine("label: " + l.Replace("\n", " | "));
             foreach (var u in Player.openedUrls) s.AppendLine("opened: " + u);
             return s.ToString();

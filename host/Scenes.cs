@@ -9,13 +9,18 @@ namespace Host
     public static class Scenes
     {
         public static string ocrAddress = "http://127.0.0.1:8090";
-        static GameObject errorPrefab;
+        static GameObject errorPrefab, titlePagePrefab, partnerLogoPrefab;
 
         public static void RegisterAll()
         {
             errorPrefab = Player.MakePrefab(ErrorPanel);
             Player.RegisterScene(MAppConstants.SCENE_MAIN, MainScene);
             Player.RegisterScene(MAppConstants.SCENE_ONBOARDING, OnboardingScene);
+            Player.RegisterScene(MAppConstants.SCENE_CAMERA, CameraScene);
+            Player.RegisterScene(MAppConstants.SCENE_TERMS, TermsScene);
+            Player.RegisterScene(MAppConstants.SCENE_INFO, InfoScene);
+            titlePagePrefab = Player.MakePrefab(TitlePage);
+            partnerLogoPrefab = Player.MakePrefab(() => Button("partnerLogo", null).gameObject);
         }
 
         static GameObject ErrorPanel()
@@ -81,6 +86,114 @@ namespace Host
             swipes.onSwipeStart.AddListener(control.onSwipeStart);
             swipes.onUpdate.AddListener(control.onSwipeUpdate);
             swipes.onSwipeEnd.AddListener(control.onSwipeEnd);
+        }
+    
+        static GameObject TitlePage()
+        {
+            var page = Node("titlePage");
+            Size(page, Screen.width, 600);
+            var titlePage = page.AddComponent<TitlePage>();
+            Set(titlePage, "smallTitle", Label("smallTitle", page.transform));
+            Set(titlePage, "bigTitle", Label("bigTitle", page.transform));
+            Set(titlePage, "image", Add<Image>("titleImage", page.transform));
+            return page;
+        }
+
+        static MainMenu Menu(Transform parent)
+        {
+            var menu = Add<MainMenu>("mainMenu", parent);
+            menu.prizesCount = Label("prizesCount", menu.transform);
+            menu.ticketsCount = Label("ticketsCount", menu.transform);
+            return menu;
+        }
+
+        static PartnerModal PartnerModal(Transform parent)
+        {
+            var modal = Panel<PartnerModal>("partnerModal", parent, false);
+            var contents = Node("partnerContents", modal.transform);
+            Set(modal, "background", Node("partnerBackground", modal.transform));
+            Set(modal, "contents", contents);
+            Set(modal, "logo", Add<Image>("partnerModalLogo", contents.transform));
+            Set(modal, "title", Label("partnerTitle", contents.transform));
+            Set(modal, "expiration", Label("partnerExpiration", contents.transform));
+            Set(modal, "description", Label("partnerDescription", contents.transform));
+            Set(modal, "readMoreButton", Button("readMore", contents.transform, null, "Læs mere"));
+            Set(modal, "closeButton", Button("closeModal", contents.transform, null, "Luk"));
+            return modal;
+        }
+
+        static void CameraScene()
+        {
+            var canvas = Canvas();
+            var root = canvas.transform;
+            var control = Add<CameraSceneController>("cameraScene", root);
+            control.gameObject.AddComponent<NavigationController>();
+
+            control.introScreen = Panel<Panel>("introScreen", root).gameObject;
+            Button("startCamera", control.introScreen.transform, control.StartRegularCameraFlow, "Start kamera");
+            Button("showLegal", control.introScreen.transform, control.ShowIntroLegal, "Se betingelser");
+
+            control.introLegal = Panel<Panel>("introLegal", root).gameObject;
+            var scroll = Add<ScrollRect>("legalScroll", control.introLegal.transform);
+            Size(scroll.gameObject, Screen.width, 1200);
+            scroll.horizontal = false;
+            control.scrollRect = (RectTransform)scroll.transform;
+            control.content = scroll.content = (RectTransform)Size(Node("legalContent", scroll.transform), Screen.width, 3000).transform;
+            control.content.anchoredPosition = new Vector2(0, 1200);
+            Label("legalText", control.content).gameObject.AddComponent<LegalText>();
+            control.buttons = Node("legalButtons", control.introLegal.transform);
+            var group = control.buttons.AddComponent<CanvasGroup>();
+            group.alpha = 0;
+            group.interactable = false;
+            Button("accept", control.buttons.transform, control.LegalAccept, "Accepter");
+            Button("reject", control.buttons.transform, control.LegalReject, "Afvis");
+
+            control.introScreen2 = Panel<Panel>("introScreen2", root).gameObject;
+            Button("completeIntro", control.introScreen2.transform, control.CompleteIntro, "Videre");
+
+            var over = Panel<CampaignIsOverScreen>("campaignOverScreen", root);
+            over.headline = Label("overHeadline", over.transform);
+            over.body = Label("overBody", over.transform);
+            over.gameObject.AddComponent<Panel>();
+            control.campaignOverScreen = over.gameObject;
+            control.errorScreen = Panel<Panel>("errorScreen", root).gameObject;
+
+            var menu = Menu(root);
+            control.mainMenu = menu.gameObject;
+            Button("info", menu.transform, control.showInfo, "Info");
+            var pager = Add<ScrollRect>("titlePages", menu.transform);
+            Size(pager.gameObject, Screen.width, 600);
+            pager.vertical = false;
+            pager.content = (RectTransform)Node("titlePagesContent", pager.transform).transform;
+            menu.titlePages = pager.gameObject.AddComponent<ScrollPaging>();
+            Set(menu.titlePages, "curve", new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)));
+            Set(menu.titlePages, "autoscroll", true);
+            menu.pageIndicator = Indicator("pageIndicator", menu.transform, 2);
+            menu.titlePagePrefab = titlePagePrefab.GetComponent<TitlePage>();
+            menu.partnerList = Node("partners", menu.transform).transform;
+            menu.partnerPrefab = partnerLogoPrefab.GetComponent<Button>();
+            menu.partnerModal = PartnerModal(root);
+        }
+
+        static void TermsScene()
+        {
+            var canvas = Canvas();
+            var page = Add<TermsPage>("termsScene", canvas.transform);
+            page.continueButton = Button("continue", canvas.transform, null, "Fortsæt");
+            Set(page.gameObject.AddComponent<TermsScreen>(), "legalText", Label("termsText", canvas.transform));
+            Button("openTerms", canvas.transform, page.openTerms, "Læs betingelserne");
+        }
+
+        static void InfoScene()
+        {
+            var canvas = Canvas();
+            var info = Add<InfoSceneControl>("infoScene", canvas.transform);
+            info.terms = Panel<Panel>("termsPanel", canvas.transform);
+            Label("termsPanelText", info.terms.transform, "Betingelser");
+            Button("closeTerms", info.terms.transform, info.CloseTermsAndConditions, "Luk");
+            Button("howItWorks", canvas.transform, info.ClickedHowItWorksButton, "Sådan virker det");
+            Button("terms", canvas.transform, info.ClickedTermsAndConditions, "Betingelser");
+            Add<UserIdLabel>("userId", canvas.transform);
         }
     }
 }
