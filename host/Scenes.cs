@@ -19,6 +19,7 @@ namespace Host
             Player.RegisterScene(MAppConstants.SCENE_CAMERA, CameraScene);
             Player.RegisterScene(MAppConstants.SCENE_TERMS, TermsScene);
             Player.RegisterScene(MAppConstants.SCENE_INFO, InfoScene);
+            Player.RegisterScene(MAppConstants.SCENE_SCAN, ScanScene);
             titlePagePrefab = Player.MakePrefab(TitlePage);
             partnerLogoPrefab = Player.MakePrefab(() => Button("partnerLogo", null).gameObject);
         }
@@ -194,6 +195,48 @@ namespace Host
             Button("howItWorks", canvas.transform, info.ClickedHowItWorksButton, "Sådan virker det");
             Button("terms", canvas.transform, info.ClickedTermsAndConditions, "Betingelser");
             Add<UserIdLabel>("userId", canvas.transform);
+        }
+    
+        static void ScanScene()
+        {
+            var canvas = Canvas();
+            var root = canvas.transform;
+            var scan = Add<ScanSceneControl>("scanScene", root);
+            scan.gameObject.AddComponent<NavigationController>();
+            var ocr = scan.gameObject.AddComponent<OCRWebservice>();
+            ocr.ocrURL = ocrAddress + "/restservices/processDocument?gettext=true&language=danish,english";
+            scan.webcam = Node("webcam", root);
+            scan.webcam.AddComponent<MCamera>();
+            scan.webcam.AddComponent<MeshRenderer>();
+            ocr.webCameraObject = scan.webcam;
+
+            scan.cameraScreen = Panel<Panel>("cameraScreen", root).gameObject;
+            Button("shutter", scan.cameraScreen.transform, scan.CameraShutterButtonPressed, "Tag billede");
+            Button("cancel", scan.cameraScreen.transform, scan.Cancel, "Annuller");
+
+            var result = Panel<PanelSubmitting>("resultScreen", root);
+            result.headline = Label("resultHeadline", result.transform);
+            result.body = Label("resultBody", result.transform);
+            result.scanLine = Node("scanLine", result.transform);
+            result.successIcon = Add<Image>("successIcon", result.transform).gameObject;
+            result.successButton = Button("goToSpin", result.transform, scan.GoToSpin, "Spin hjulet").gameObject;
+            result.submittingHeadlineText = "Scanner din kvittering";
+            result.submittingBodyText = "Vent et øjeblik...";
+            result.successHeadlineText = "Tillykke!";
+            result.successBodyText = "Du har fået et spin.";
+            scan.resultScreen = result.gameObject;
+
+            scan.confirmScreen = Size(Node("confirmScreen", root), Screen.width, 400);
+            scan.confirmScreen.transform.position = new Vector3(0, -600, 0);
+            Button("retake", scan.confirmScreen.transform, scan.RetakePhoto, "Tag igen");
+            Button("accept", scan.confirmScreen.transform, scan.AcceptPhoto, "Brug billedet");
+            scan.flashScreen = Add<Image>("flash", root).gameObject;
+
+            var error = Panel<DynamicErrorPanel>("errorScreen", root);
+            error.headline = Label("scanErrorHeadline", error.transform);
+            error.body = Label("scanErrorBody", error.transform);
+            Button("closeError", error.transform, error.Close, "Luk");
+            scan.errorScreen = error.gameObject;
         }
     }
 }

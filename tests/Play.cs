@@ -44,10 +44,16 @@ namespace Tests
             foreach (var p in data["status"]["partners"].AsArray()) p["active"] = (string)p["voucherType"] == voucherType;
         }
 
-        public static void RunUntil(Func<bool> done, int frames = 1200)
+        /// <summary>Runs frames until done, for at most 30 s of wall-clock time.</summary>
+        public static void RunUntil(Func<bool> done)
         {
-            for (int i = 0; i < frames && !done(); i++) Player.Frame();
-            if (!done()) throw new TimeoutException("Not reached in " + frames + " frames:\n" + Game.Screen());
+            var deadline = DateTime.UtcNow.AddSeconds(30);
+            while (!done() && DateTime.UtcNow < deadline)
+            {
+                Player.Frame();
+                System.Threading.Thread.Sleep(1);
+            }
+            if (!done()) throw new TimeoutException("Not reached:\n" + Game.Screen());
         }
 
         public static void ReachScene(string scene) { RunUntil(() => Player.sceneName == scene); }

@@ -80,6 +80,7 @@ namespace OcrService
 
         public void Dispose()
         {
+            if (!listener.IsListening) return;
             listener.Stop();
             listener.Close();
         }
