@@ -9,7 +9,7 @@ namespace Host
     public static class Scenes
     {
         public static string ocrAddress = "http://127.0.0.1:8090";
-        static GameObject errorPrefab, titlePagePrefab, partnerLogoPrefab;
+        static GameObject errorPrefab, titlePagePrefab, partnerLogoPrefab, confettiPrefab;
 
         public static void RegisterAll()
         {
@@ -20,6 +20,8 @@ namespace Host
             Player.RegisterScene(MAppConstants.SCENE_TERMS, TermsScene);
             Player.RegisterScene(MAppConstants.SCENE_INFO, InfoScene);
             Player.RegisterScene(MAppConstants.SCENE_SCAN, ScanScene);
+            Player.RegisterScene(MAppConstants.SCENE_SPIN, SpinScene);
+            confettiPrefab = Player.MakePrefab(() => Node("confetti"));
             titlePagePrefab = Player.MakePrefab(TitlePage);
             partnerLogoPrefab = Player.MakePrefab(() => Button("partnerLogo", null).gameObject);
         }
@@ -237,6 +239,63 @@ namespace Host
             error.body = Label("scanErrorBody", error.transform);
             Button("closeError", error.transform, error.Close, "Luk");
             scan.errorScreen = error.gameObject;
+        }
+    
+        static Mesh Quad(float size)
+        {
+            var h = size / 2;
+            return new Mesh { vertices = new[] { new Vector3(-h, -h, 0), new Vector3(h, -h, 0), new Vector3(h, h, 0), new Vector3(-h, h, 0) } };
+        }
+
+        static void SpinScene()
+        {
+            var camera = Node("Main Camera").AddComponent<Camera>();
+            camera.transform.position = new Vector3(0, 1, -20);
+            var canvas = Canvas();
+
+            var scene = Node("spinScene");
+            var control = scene.AddComponent<SpinSceneControl>();
+            var wheel = scene.AddComponent<WheelController>();
+            var states = scene.AddComponent<WheelStateControl>();
+            control.wheelController = wheel;
+            wheel.anims = states;
+
+            states.wheelObject = Node("wheel");
+            var spin = Node("spinObject", states.wheelObject.transform);
+            var interaction = spin.AddComponent<WheelInteractionControl>();
+            interaction.collider = spin.AddComponent<BoxCollider>();
+            interaction.collider.size = new Vector3(10, 10, 1);
+            interaction.onSpinStart = new UnityEngine.Events.UnityEvent();
+            interaction.onSpinFail = new UnityEngine.Events.UnityEvent();
+            interaction.onSpinSuccess = new UnityEngine.Events.UnityEvent();
+            interaction.onSpinStart.AddListener(wheel.OnSpinStart);
+            interaction.onSpinFail.AddListener(wheel.OnSpinFail);
+            interaction.onSpinSuccess.AddListener(wheel.OnSpinSuccess);
+            wheel.spinObject = spin;
+            control.wheelRenderer = Add<WheelRenderer>("wheelRenderer", spin.transform);
+            Size(control.wheelRenderer.gameObject, 800, 800);
+            control.wheelRenderer.gameObject.AddComponent<WheelLogos>();
+            control.wheelRenderer.lightColor = Color.white;
+            control.wheelRenderer.darkColor = Color.black;
+
+            states.spinInstructions = Label("spinInstructions", canvas.transform, "Drej hjulet").gameObject;
+            states.goodLuck = Label("goodLuck", canvas.transform, "Held og lykke!").gameObject;
+            states.noSpin = Label("noSpin", canvas.transform, "Du har ingen spins. Scan en kvittering for at spinne.").gameObject;
+            states.baseLight = Add<Light>("baseLight", null);
+            states.pointLight1 = Add<Light>("pointLight1", null);
+            states.pointLight2 = Add<Light>("pointLight2", null);
+            states.confettiPrefab = confettiPrefab;
+
+            var nails = Node("nails", states.wheelObject.transform);
+            nails.AddComponent<Nails>();
+            for (int i = 0; i < 3; i++)
+            {
+                var nail = Node("nail" + i, nails.transform);
+                nail.transform.localPosition = new Vector3(i * 2, 0, 0);
+                nail.AddComponent<MeshFilter>().sharedMesh = Quad(0.5f);
+            }
+            Node("swing").AddComponent<Swing>();
+            Node("backgroundCamera").AddComponent<Camera>().gameObject.AddComponent<SingleRenderCamera>();
         }
     }
 }
