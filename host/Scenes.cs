@@ -9,7 +9,7 @@ namespace Host
     public static class Scenes
     {
         public static string ocrAddress = "http://127.0.0.1:8090";
-        static GameObject errorPrefab, titlePagePrefab, partnerLogoPrefab, confettiPrefab;
+        static GameObject errorPrefab, titlePagePrefab, partnerLogoPrefab, confettiPrefab, codePrefab, phonePrefab, addressPrefab;
 
         public static void RegisterAll()
         {
@@ -21,6 +21,10 @@ namespace Host
             Player.RegisterScene(MAppConstants.SCENE_INFO, InfoScene);
             Player.RegisterScene(MAppConstants.SCENE_SCAN, ScanScene);
             Player.RegisterScene(MAppConstants.SCENE_SPIN, SpinScene);
+            Player.RegisterScene(MAppConstants.SCENE_WIN, WinScene);
+            codePrefab = Player.MakePrefab(CodeScreen);
+            phonePrefab = Player.MakePrefab(PhoneScreen);
+            addressPrefab = Player.MakePrefab(AddressScreen);
             confettiPrefab = Player.MakePrefab(() => Node("confetti"));
             titlePagePrefab = Player.MakePrefab(TitlePage);
             partnerLogoPrefab = Player.MakePrefab(() => Button("partnerLogo", null).gameObject);
@@ -296,6 +300,79 @@ namespace Host
             }
             Node("swing").AddComponent<Swing>();
             Node("backgroundCamera").AddComponent<Camera>().gameObject.AddComponent<SingleRenderCamera>();
+        }
+    
+        static WinScreen WinScreen(string name)
+        {
+            var screen = Add<WinScreen>(name, null);
+            screen.title = Label("prizeTitle", screen.transform);
+            screen.text = Label("prizeText", screen.transform);
+            screen.code = Label("prizeCode", screen.transform);
+            return screen;
+        }
+
+        static GameObject CodeScreen()
+        {
+            var screen = WinScreen("codeScreen");
+            var code = screen.gameObject.AddComponent<WinCodeScreen>();
+            code.button = Button("claim", screen.transform, code.Submit, "Hent præmien").gameObject;
+            return screen.gameObject;
+        }
+
+        static GameObject PhoneScreen()
+        {
+            var screen = WinScreen("phoneScreen");
+            var phone = screen.gameObject.AddComponent<WinPhoneNumberScreen>();
+            phone.nameInput = Input("phoneName", screen.transform).gameObject;
+            phone.phoneInput = Input("phone", screen.transform).gameObject;
+            phone.button = Button("claimPhone", screen.transform, phone.Submit, "Hent præmien").gameObject;
+            return screen.gameObject;
+        }
+
+        static GameObject AddressScreen()
+        {
+            var screen = WinScreen("addressScreen");
+            var address = screen.gameObject.AddComponent<WinAddressScreen>();
+            address.nameInput = Input("name", screen.transform).gameObject;
+            address.streetInput = Input("street", screen.transform).gameObject;
+            address.zipInput = Input("zip", screen.transform).gameObject;
+            address.cityInput = Input("city", screen.transform).gameObject;
+            address.button = Button("claimAddress", screen.transform, address.Submit, "Send").gameObject;
+            return screen.gameObject;
+        }
+
+        static CompletionScreen Completion(string name, Transform parent)
+        {
+            var screen = Panel<CompletionScreen>(name, parent, false);
+            screen.gameObject.AddComponent<Panel>();
+            Button("share", screen.transform, screen.Share, "Del på Facebook");
+            Button("scanAgain", screen.transform, screen.Scan, "Scan igen");
+            Button("toPrizes", screen.transform, screen.goToVouchers, "Mine præmier");
+            Button("toTickets", screen.transform, screen.goToTickets, "Golden tickets");
+            return screen;
+        }
+
+        static void WinScene()
+        {
+            var canvas = Canvas();
+            var root = canvas.transform;
+            var scene = Add<WinSceneController>("winScene", root);
+            var panel = scene.redeemPanel = scene.gameObject.AddComponent<RedeemCodePanel>();
+            panel.navigationController = scene.gameObject.AddComponent<NavigationController>();
+            panel.errorPrefab = errorPrefab;
+            panel.logoObject = Add<Image>("prizeLogo", root).gameObject;
+            var claim = Panel<Panel>("claimScreen", root);
+            claim.animatablePosition = 0.5f;
+            panel.navigationController.currentPanel = claim.gameObject;
+            panel.scrollView = Add<ScrollRect>("scrollView", claim.transform).gameObject;
+            panel.shareScreen = Completion("shareScreen", root).gameObject;
+            var golden = Completion("goldenTicketScreen", root);
+            golden.goldenTicketDescription = Label("goldenTicketText", golden.transform);
+            panel.goldenTicketScreen = golden.gameObject;
+            panel.redeemCodePrefab = codePrefab;
+            panel.phoneNumberPrefab = phonePrefab;
+            panel.addressPrefab = addressPrefab;
+            panel.mainMenu = Menu(root);
         }
     }
 }

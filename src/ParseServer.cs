@@ -187,6 +187,7 @@ public class ParseServer {
     return ParseCloud.CallFunctionAsync<object>("ClaimPrize", dict).ContinueWith(task => {
       return new ServerPrizeClaim(new ServerResponse(task));
     }).ContinueWith(task => {
+      task.ThrowIfFailed();
       var claim = task.Result;
 
       currentUser().spins--;
