@@ -10,6 +10,7 @@ namespace Host
     {
         public static string ocrAddress = "http://127.0.0.1:8090";
         static GameObject errorPrefab, titlePagePrefab, partnerLogoPrefab, confettiPrefab, codePrefab, phonePrefab, addressPrefab;
+        static GameObject prizeCellPrefab, headerPrefab, prizeModalPrefab;
 
         public static void RegisterAll()
         {
@@ -22,6 +23,10 @@ namespace Host
             Player.RegisterScene(MAppConstants.SCENE_SCAN, ScanScene);
             Player.RegisterScene(MAppConstants.SCENE_SPIN, SpinScene);
             Player.RegisterScene(MAppConstants.SCENE_WIN, WinScene);
+            Player.RegisterScene(MAppConstants.SCENE_PRIZES, PrizesScene);
+            prizeCellPrefab = Player.MakePrefab(PrizeCell);
+            headerPrefab = Player.MakePrefab(() => { var h = Add<TableHeader>("tableHeader", null); h.title = Label("headerTitle", h.transform); return h.gameObject; });
+            prizeModalPrefab = Player.MakePrefab(PrizeModal);
             codePrefab = Player.MakePrefab(CodeScreen);
             phonePrefab = Player.MakePrefab(PhoneScreen);
             addressPrefab = Player.MakePrefab(AddressScreen);
@@ -373,6 +378,43 @@ namespace Host
             panel.phoneNumberPrefab = phonePrefab;
             panel.addressPrefab = addressPrefab;
             panel.mainMenu = Menu(root);
+        }
+    
+        static GameObject PrizeCell()
+        {
+            var button = Button("prizeCell", null);
+            var cell = button.gameObject.AddComponent<PrizeCell>();
+            cell.button = button;
+            cell.logo = Add<Image>("cellLogo", button.transform);
+            cell.title = Label("cellTitle", button.transform);
+            cell.endDate = Label("cellEndDate", button.transform);
+            return button.gameObject;
+        }
+
+        static GameObject PrizeModal()
+        {
+            var modal = Add<ModalView>("prizeModal", null);
+            modal.title = Label("modalTitle", modal.transform);
+            modal.text = Label("modalText", modal.transform);
+            modal.logo = Add<Image>("modalLogo", modal.transform);
+            modal.button = Button("modalButton", modal.transform);
+            modal.buttonTitle = Label("modalButtonTitle", modal.button.transform);
+            modal.button2 = Button("modalButton2", modal.transform);
+            modal.buttonTitle2 = Label("modalButton2Title", modal.button2.transform);
+            modal.closeButton = Button("closeModal", modal.transform, null, "Luk");
+            return modal.gameObject;
+        }
+
+        static void PrizesScene()
+        {
+            var canvas = Canvas();
+            var list = Add<PrizesViewController>("prizesList", canvas.transform);
+            list.gameObject.AddComponent<VerticalLayoutGroup>();
+            list.prizePrefab = prizeCellPrefab;
+            list.headerPrefab = headerPrefab.GetComponent<TableHeader>();
+            list.modal = prizeModalPrefab;
+            list.modalContext = Node("modalContext", canvas.transform);
+            list.noPrizesLabel = Label("noPrizes", canvas.transform).gameObject;
         }
     }
 }
