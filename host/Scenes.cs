@@ -10,7 +10,7 @@ namespace Host
     {
         public static string ocrAddress = "http://127.0.0.1:8090";
         static GameObject errorPrefab, titlePagePrefab, partnerLogoPrefab, confettiPrefab, codePrefab, phonePrefab, addressPrefab;
-        static GameObject prizeCellPrefab, headerPrefab, prizeModalPrefab;
+        static GameObject prizeCellPrefab, headerPrefab, prizeModalPrefab, ticketCountPrefab, raffleCellPrefab;
 
         public static void RegisterAll()
         {
@@ -24,6 +24,9 @@ namespace Host
             Player.RegisterScene(MAppConstants.SCENE_SPIN, SpinScene);
             Player.RegisterScene(MAppConstants.SCENE_WIN, WinScene);
             Player.RegisterScene(MAppConstants.SCENE_PRIZES, PrizesScene);
+            Player.RegisterScene(MAppConstants.SCENE_TICKETS, TicketsScene);
+            ticketCountPrefab = Player.MakePrefab(() => { var c = Add<TicketCountCell>("ticketCountCell", null); c.ticketCount = Label("ticketCount", c.transform); return c.gameObject; });
+            raffleCellPrefab = Player.MakePrefab(RaffleCell);
             prizeCellPrefab = Player.MakePrefab(PrizeCell);
             headerPrefab = Player.MakePrefab(() => { var h = Add<TableHeader>("tableHeader", null); h.title = Label("headerTitle", h.transform); return h.gameObject; });
             prizeModalPrefab = Player.MakePrefab(PrizeModal);
@@ -415,6 +418,57 @@ namespace Host
             list.modal = prizeModalPrefab;
             list.modalContext = Node("modalContext", canvas.transform);
             list.noPrizesLabel = Label("noPrizes", canvas.transform).gameObject;
+        }
+    
+        static GameObject RaffleCell()
+        {
+            var cell = Add<RaffleCell>("raffleCell", null);
+            cell.headline = Label("raffleHeadline", cell.transform);
+            cell.description = Label("raffleDescription", cell.transform);
+            cell.button = Button("join", cell.transform, null, "");
+            cell.ticketCountLabel = Label("raffleTickets", cell.transform);
+            cell.image = Add<Image>("raffleImage", cell.transform);
+            cell.joinedLabel = Label("joined", cell.transform);
+            cell.readMoreButton = Button("raffleReadMore", cell.transform, null, "Læs mere");
+            return cell.gameObject;
+        }
+
+        public static MessagePopup Popup(Transform parent)
+        {
+            var popup = Panel<MessagePopup>("messagePopup", parent, false);
+            popup.background = Node("popupBackground", popup.transform);
+            popup.contents = Node("popupContents", popup.transform);
+            var contents = popup.contents.transform;
+            popup.headline = Label("popupHeadline", contents);
+            popup.body = Label("popupBody", contents);
+            popup.okButton = Button("ok", contents, null, "");
+            popup.cancelButton = Button("cancel", contents, null, "");
+            popup.input1 = Input("input1", contents);
+            popup.input2 = Input("input2", contents);
+            popup.input3 = Input("input3", contents);
+            Set(popup, "errorMessage", Label("popupError", contents));
+            popup.inputFieldBgError = Sprite("inputError");
+            popup.inputFieldBgNormal = Sprite("inputNormal");
+            return popup;
+        }
+
+        static void TicketsScene()
+        {
+            var canvas = Canvas();
+            var root = canvas.transform;
+            var raffles = Add<RafflesViewController>("raffles", root);
+            raffles.gameObject.AddComponent<VerticalLayoutGroup>();
+            raffles.ticketCountCell = ticketCountPrefab;
+            raffles.raffleCell = raffleCellPrefab;
+            raffles.mainMenu = Menu(root);
+            raffles.modalContext = Node("modalContext", root);
+            raffles.messageLabel = Label("message", root);
+            raffles.messagePrefab = Popup(root).gameObject;
+            var modal = raffles.modal = Panel<RaffleModal>("raffleModal", root, false);
+            Set(modal, "background", Node("raffleModalBackground", modal.transform));
+            Set(modal, "contents", Node("raffleModalContents", modal.transform));
+            Set(modal, "description", Label("raffleModalText", modal.transform));
+            Set(modal, "closeButton", Button("closeRaffleModal", modal.transform, null, "Luk"));
         }
     }
 }

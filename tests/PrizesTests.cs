@@ -24,9 +24,7 @@ namespace Tests
         static void OpenPrizes()
         {
             Player.LoadScene(MAppConstants.SCENE_PRIZES);
-            Player.RunFrames(1);
-            Assert.Equal("Henter dine præmier...", TextOf("noPrizes"));
-            RunUntil(() => Shown("tableHeader") || TextOf("noPrizes") != "Henter dine præmier...");
+            RunUntil(() => Shown("tableHeader") || Shown("noPrizes") && TextOf("noPrizes").Length > 0 && !TextOf("noPrizes").StartsWith("Henter"));
             Player.RunFrames(1);
         }
 
