@@ -10,7 +10,7 @@ namespace Host
     {
         public static string ocrAddress = "http://127.0.0.1:8090";
         static GameObject errorPrefab, titlePagePrefab, partnerLogoPrefab, confettiPrefab, codePrefab, phonePrefab, addressPrefab;
-        static GameObject prizeCellPrefab, headerPrefab, prizeModalPrefab, ticketCountPrefab, raffleCellPrefab;
+        static GameObject prizeCellPrefab, headerPrefab, prizeModalPrefab, ticketCountPrefab, raffleCellPrefab, answerPrefab;
 
         public static void RegisterAll()
         {
@@ -25,6 +25,8 @@ namespace Host
             Player.RegisterScene(MAppConstants.SCENE_WIN, WinScene);
             Player.RegisterScene(MAppConstants.SCENE_PRIZES, PrizesScene);
             Player.RegisterScene(MAppConstants.SCENE_TICKETS, TicketsScene);
+            Player.RegisterScene(MAppConstants.SCENE_QUIZ, QuizScene);
+            answerPrefab = Player.MakePrefab(QuizAnswer);
             ticketCountPrefab = Player.MakePrefab(() => { var c = Add<TicketCountCell>("ticketCountCell", null); c.ticketCount = Label("ticketCount", c.transform); return c.gameObject; });
             raffleCellPrefab = Player.MakePrefab(RaffleCell);
             prizeCellPrefab = Player.MakePrefab(PrizeCell);
@@ -469,6 +471,29 @@ namespace Host
             Set(modal, "contents", Node("raffleModalContents", modal.transform));
             Set(modal, "description", Label("raffleModalText", modal.transform));
             Set(modal, "closeButton", Button("closeRaffleModal", modal.transform, null, "Luk"));
+        }
+    
+        static GameObject QuizAnswer()
+        {
+            var answer = Add<QuizAnswer>("quizAnswer", null);
+            Set(answer, "text", Label("answerText", answer.transform));
+            Set(answer, "checkbox", Add<Image>("checkbox", answer.transform));
+            Set(answer, "checkedSprite", Sprite("checked"));
+            Set(answer, "uncheckedSprite", Sprite("unchecked"));
+            answer.gameObject.AddComponent<Image>();
+            answer.gameObject.AddComponent<Button>().onClick.AddListener(() => answer.setSelected(true));
+            return answer.gameObject;
+        }
+
+        static void QuizScene()
+        {
+            var canvas = Canvas();
+            var quiz = Add<QuizSceneControl>("quiz", canvas.transform);
+            Set(quiz, "title", Label("quizTitle", canvas.transform));
+            Set(quiz, "stack", Node("answers", canvas.transform).transform);
+            Set(quiz, "doneButton", Button("done", canvas.transform, quiz.onDone, "Færdig"));
+            Set(quiz, "answerPrefab", answerPrefab.GetComponent<QuizAnswer>());
+            Set(quiz, "popup", Popup(canvas.transform));
         }
     }
 }
