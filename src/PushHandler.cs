@@ -13,7 +13,25 @@ public class PushHandler : MonoBehaviour
 
 	public void RegisterForPushNotifications()
 	{
+		var pushwoosh = GetComponent<Pushwoosh>();
+		pushwoosh.OnRegisteredForPushNotifications -= onRegistered;
+		pushwoosh.OnRegisteredForPushNotifications += onRegistered;
+		pushwoosh.OnFailedToRegisteredForPushNotifications -= onFailedToRegister;
+		pushwoosh.OnFailedToRegisteredForPushNotifications += onFailedToRegister;
+		pushwoosh.OnPushNotificationsReceived -= showError;
+		pushwoosh.OnPushNotificationsReceived += showError;
+		pushwoosh.RegisterForPushNotifications();
+	}
 
+	private void onRegistered(string token)
+	{
+		this.token = token;
+		status = "Registered";
+	}
+
+	private void onFailedToRegister(string error)
+	{
+		status = error;
 	}
 
 	private void showError(string message)
