@@ -26,6 +26,7 @@ namespace Host
             Player.RegisterScene(MAppConstants.SCENE_PRIZES, PrizesScene);
             Player.RegisterScene(MAppConstants.SCENE_TICKETS, TicketsScene);
             Player.RegisterScene(MAppConstants.SCENE_QUIZ, QuizScene);
+            Player.RegisterScene("test", TestScene);
             answerPrefab = Player.MakePrefab(QuizAnswer);
             ticketCountPrefab = Player.MakePrefab(() => { var c = Add<TicketCountCell>("ticketCountCell", null); c.ticketCount = Label("ticketCount", c.transform); return c.gameObject; });
             raffleCellPrefab = Player.MakePrefab(RaffleCell);
@@ -494,6 +495,29 @@ namespace Host
             Set(quiz, "doneButton", Button("done", canvas.transform, quiz.onDone, "Færdig"));
             Set(quiz, "answerPrefab", answerPrefab.GetComponent<QuizAnswer>());
             Set(quiz, "popup", Popup(canvas.transform));
+        }
+    
+        static void TestScene()
+        {
+            var canvas = Canvas();
+            var tabBar = Add<TabBar>("tabBar", canvas.transform);
+            tabBar.tabs = new List<TabButton>();
+            tabBar.views = new List<GameObject>();
+            for (int i = 0; i < 3; i++)
+            {
+                int index = i;
+                var tab = Button("tab" + (i + 1), tabBar.transform, () => tabBar.SelectTab(index)).gameObject.AddComponent<TabButton>();
+                tab.selectedImage = Sprite("tabSelected");
+                tab.unselectedImage = Sprite("tabUnselected");
+                tabBar.tabs.Add(tab);
+                tabBar.views.Add(Label("view" + (i + 1), canvas.transform, "Visning " + (i + 1)).gameObject);
+            }
+            Add<TestSceneSwipes>("testScene", canvas.transform).tabBar = tabBar;
+            Swipes("swipes", canvas.transform).debugText = Label("swipeText", canvas.transform).gameObject;
+            var toggle = Add<ToggleButton>("toggle", canvas.transform);
+            toggle.toggledSprite = Sprite("toggled");
+            toggle.untoggledSprite = Sprite("untoggled");
+            Node("fps", canvas.transform).AddComponent<FPSDisplay>();
         }
     }
 }
