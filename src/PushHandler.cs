@@ -16,8 +16,6 @@ public class PushHandler : MonoBehaviour
 		var pushwoosh = GetComponent<Pushwoosh>();
 		pushwoosh.OnRegisteredForPushNotifications -= onRegistered;
 		pushwoosh.OnRegisteredForPushNotifications += onRegistered;
-		pushwoosh.OnFailedToRegisteredForPushNotifications -= onFailedToRegister;
-		pushwoosh.OnFailedToRegisteredForPushNotifications += onFailedToRegister;
 		pushwoosh.OnPushNotificationsReceived -= showError;
 		pushwoosh.OnPushNotificationsReceived += showError;
 		pushwoosh.RegisterForPushNotifications();
@@ -27,11 +25,6 @@ public class PushHandler : MonoBehaviour
 	{
 		this.token = token;
 		status = "Registered";
-	}
-
-	private void onFailedToRegister(string error)
-	{
-		status = error;
 	}
 
 	private void showError(string message)

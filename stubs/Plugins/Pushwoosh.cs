@@ -5,7 +5,6 @@ using UnityEngine;
 public class Pushwoosh : MonoBehaviour
 {
 	public event Action<string> OnRegisteredForPushNotifications;
-	public event Action<string> OnFailedToRegisteredForPushNotifications;
 	public event Action<string> OnPushNotificationsReceived;
 
 	public void RegisterForPushNotifications()
