@@ -18,8 +18,6 @@ namespace Tests
             Player.RunFrames(2);
         }
 
-        static bool OnScreen(string panel) { return Math.Abs(Game.Find(panel).GetComponent<Panel>().animatablePosition - 0.5f) < 0.01f; }
-
         [Fact]
         public void LegalAcceptedThenIntroLeadsToScan()
         {

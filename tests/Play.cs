@@ -62,6 +62,8 @@ namespace Tests
 
         public static bool Shown(string name) { return Game.Named(name).Any(); }
 
+        public static bool OnScreen(string panel) { return Shown(panel) && Game.Find(panel).GetComponent<Panel>().animatablePosition == 0.5f; }
+
         public static ServerUser User { get { return MApp.instance.server.currentUser(); } }
 
         public static T Call<T>(string function, params (string, object)[] args)

@@ -24,8 +24,6 @@ namespace Tests
             Player.RunFrames(2);
         }
 
-        static bool OnScreen(string panel) { return Shown(panel) && Game.Find(panel).GetComponent<Panel>().animatablePosition == 0.5f; }
-
         static List<ParseObject> ServerPrizes() { return Call<List<object>>("GetPrizes").Cast<ParseObject>().ToList(); }
 
         [Fact]
