@@ -27,21 +27,9 @@ public class iTween : MonoBehaviour
 		MoveTo(target, Hash("position", position, "time", time));
 	}
 
-	public static void MoveTo(GameObject target, Hashtable args)
-	{
-		var a = normalize(args);
-		var now = target.transform.position;
-		launch(target, Kind.Move, a, now, vectorFrom(a, "position", now));
-	}
+	public static void MoveTo(GameObject target, Hashtable args) { tweenTo(target, Kind.Move, "position", args); }
 
-	public static void MoveFrom(GameObject target, Hashtable args)
-	{
-		var a = normalize(args);
-		var now = target.transform.position;
-		var start = vectorFrom(a, "position", now);
-		target.transform.position = start;
-		launch(target, Kind.Move, a, start, now);
-	}
+	public static void MoveFrom(GameObject target, Hashtable args) { tweenFrom(target, Kind.Move, "position", args); }
 
 	public static void RotateBy(GameObject target, Hashtable args)
 	{
@@ -51,20 +39,25 @@ public class iTween : MonoBehaviour
 		launch(target, Kind.Rotate, a, now, now + by);
 	}
 
-	public static void ScaleTo(GameObject target, Hashtable args)
+	public static void ScaleTo(GameObject target, Hashtable args) { tweenTo(target, Kind.Scale, "scale", args); }
+
+	public static void ScaleFrom(GameObject target, Hashtable args) { tweenFrom(target, Kind.Scale, "scale", args); }
+
+	static Vector3 current(Transform t, Kind kind) { return kind == Kind.Move ? t.position : t.localScale; }
+
+	static void tweenTo(GameObject target, Kind kind, string key, Hashtable args)
 	{
 		var a = normalize(args);
-		var now = target.transform.localScale;
-		launch(target, Kind.Scale, a, now, vectorFrom(a, "scale", now));
+		var now = current(target.transform, kind);
+		launch(target, kind, a, now, vectorFrom(a, key, now));
 	}
 
-	public static void ScaleFrom(GameObject target, Hashtable args)
+	/// <summary>Starts at the given value at once and tweens back to where the object is now.</summary>
+	static void tweenFrom(GameObject target, Kind kind, string key, Hashtable args)
 	{
 		var a = normalize(args);
-		var now = target.transform.localScale;
-		var start = vectorFrom(a, "scale", now);
-		target.transform.localScale = start;
-		launch(target, Kind.Scale, a, start, now);
+		var now = current(target.transform, kind);
+		launch(target, kind, a, vectorFrom(a, key, now), now).apply(0);
 	}
 
 	public static void ValueTo(GameObject target, Hashtable args)
@@ -95,7 +88,7 @@ public class iTween : MonoBehaviour
 		return a.TryGetValue(key, out var v) ? Convert.ToSingle(v) : fallback;
 	}
 
-	static void launch(GameObject target, Kind kind, Dictionary<string, object> a, object from, object to)
+	static iTween launch(GameObject target, Kind kind, Dictionary<string, object> a, object from, object to)
 	{
 		var tween = target.AddComponent<iTween>();
 		tween.kind = kind;
@@ -105,6 +98,7 @@ public class iTween : MonoBehaviour
 		tween.time = number(a, "time", 1f);
 		tween.delay = number(a, "delay", 0f);
 		tween.pingPong = a.TryGetValue("looptype", out var loop) && loop.ToString().ToLowerInvariant() == "pingpong";
+		return tween;
 	}
 
 	void Update()
