@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using BigGustave;
+using StbImageSharp;
 
 namespace UnityEngine
 {
@@ -172,16 +173,16 @@ namespace UnityEngine
 
         public bool LoadImage(byte[] data)
         {
-            var png = Png.Open(data);
-            width = png.Width;
-            height = png.Height;
+            var image = ImageResult.FromMemory(data, ColorComponents.RedGreenBlueAlpha);
+            width = image.Width;
+            height = image.Height;
             pixels = new Color[width * height];
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
-                    var p = png.GetPixel(x, height - 1 - y);
-                    pixels[y * width + x] = new Color(p.R / 255f, p.G / 255f, p.B / 255f, p.A / 255f);
+                    int i = ((height - 1 - y) * width + x) * 4;
+                    pixels[y * width + x] = new Color(image.Data[i] / 255f, image.Data[i + 1] / 255f, image.Data[i + 2] / 255f, image.Data[i + 3] / 255f);
                 }
             }
             return true;
