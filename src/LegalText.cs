@@ -12,7 +12,7 @@ public class LegalText : MonoBehaviour
 		if (status == null) {
 			string p = "$%#@!*a bcdefghij klmnopqrstu vwxyz1 2345678 90?;:ABCDEFGH IJKLMNOPQRSTUVWXYZ^& ";
 			while (s.Length < 5500) {
-				s += p [Mathf.FloorToInt (Random.value * p.Length)];
+				s += p [Random.Range (0, p.Length)];
 			}
 		} else {
 			s = status.legal;

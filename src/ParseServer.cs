@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Parse;
 using System.Threading.Tasks;
+using System.Security.Cryptography;
 
 public class ParseServer {
   public JobQueue queue = new JobQueue();
@@ -135,12 +136,19 @@ public class ParseServer {
       basename = PlayerPrefs.GetString("username");
     } else {
       PlayerPrefs.SetString("username", basename);
+      // A new install gets its own random password; accounts made before keep theirs below.
+      var secret = new byte[32];
+      RandomNumberGenerator.Create().GetBytes(secret);
+      PlayerPrefs.SetString("password", Convert.ToBase64String(secret));
     }
 
     return basename;
   }
 
   private string getPassword(string username) {
+    if(PlayerPrefs.HasKey("password")) {
+      return PlayerPrefs.GetString("password");
+    }
     var pass = Hash.Create(username + "PASSWORD_SALT_PLACEHOLDER");
     return pass;
   }

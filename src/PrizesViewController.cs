@@ -189,13 +189,6 @@ public class PrizesViewController : MonoBehaviour {
 
         } else {
             // Let's wire the button
-            content.button2.onClick.AddListener(() => {
-                MApp.instance.server.MarkPrizeUsed(prize, !prize.used);
-
-                // Post back to server cache so when we refresh we have the right data
-                prize.used = !prize.used;
-            });
-
             switch (prize.type) {
                 case ServerPrize.Type.Link:
                     content.buttonTitle.text = "Åben";

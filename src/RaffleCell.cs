@@ -59,7 +59,7 @@ public class RaffleCell : MonoBehaviour {
                 joinedLabel.text = "Du har donoret " + count + " Golden Ticket!";
             }
         } else {
-            if (count > 1) {
+            if (count / ticketCount > 1) {
                 // For draws the count is divided by the tickets per entry, e.g. 6 tickets at 3
                 // each shows 2; a ticketCount of zero would throw, so ticketCount must be set
                 // first.
@@ -80,7 +80,8 @@ public class RaffleCell : MonoBehaviour {
     }
 
     /// <summary>
-    /// An end date already passed shows "Udløbet"; no end date shows "Ingen slutdato".
+    /// An end date already passed shows "Udløbet"; no end date shows "Ingen slutdato", except on a
+    /// donation, whose label keeps its description.
     /// </summary>
     private void updateEndDate () {
         if (endDate != null) {
@@ -89,7 +90,7 @@ public class RaffleCell : MonoBehaviour {
             } else {
                 description.text = "Slutter " + TimeDifference.timeBetween(DateTime.Now, endDate.Value, TimeDifference.Style.Short, true);
             }
-        } else {
+        } else if (!isDonation) {
             description.text = "Ingen slutdato";
         }
     }

@@ -42,6 +42,7 @@ public class RedeemCodePanel : MonoBehaviour
 		
 		if (screen != null)
 		{
+			isGoldenTicket = false;
 			var instance = showScreen(screen);
 			instance.GetComponent<WinScreen>().showPrize(prize);
 			mainMenu.Disable(true);

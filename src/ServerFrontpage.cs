@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class ServerFrontpage : MonoBehaviour {
+public class ServerFrontpage {
   public string smallTitle;
   public string bigTitle;
   public URL imageLink;

@@ -41,10 +41,10 @@ public class WinCodeScreen : MonoBehaviour
         var prize = GetComponent<WinScreen>().prize;
         var server = MApp.instance.server;
         var task = server.claimPrize(prize.objectId, string.Empty, false);
-        task.ContinueOn(server.queue, (task2) =>  submitComplete(task2)  );
+        task.ContinueOn(server.queue, (task2) =>  AutoSubmitComplete(task2)  );
 	}
 
-	void AutoSubmitComplete(Task<object> task)
+	void AutoSubmitComplete(Task<ServerPrizeClaim> task)
 	{
 		button.SetActive(true);
 

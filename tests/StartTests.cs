@@ -31,6 +31,12 @@ namespace Tests
             Call<object>("AnswerQuiz", ("quizid", 1), ("answerindex", 0));
             Player.Restart(MAppConstants.SCENE_MAIN);
             ReachScene(MAppConstants.SCENE_CAMERA);
+
+            // The same device installed anew gets another password, so a username alone doesn't give it.
+            var password = PlayerPrefs.GetString("password");
+            NewPhone();
+            ReachScene(MAppConstants.SCENE_ONBOARDING);
+            Assert.NotEqual(password, PlayerPrefs.GetString("password"));
         }
 
         [Fact]

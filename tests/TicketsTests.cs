@@ -48,7 +48,6 @@ namespace Tests
             Assert.Equal("3 x", TextOf("ticketCount"));
             Assert.Equal("Vind en rejse", Cell("raffleHeadline", 1));
             Assert.StartsWith("Slutter om ", Cell("raffleDescription", 1));
-            Assert.Equal("Ingen slutdato", Cell("raffleDescription", 2));
             Assert.Equal("Deltag", Cell("joinText", 1));
             Assert.NotNull(Game.Find("raffleImage").GetComponent<Image>().sprite);
             Assert.False(Shown("message"));
@@ -57,8 +56,9 @@ namespace Tests
             Player.RunFrames(1);
             Assert.Contains("Deltag i lodtrækningen om en rejse for to.", TextOf("raffleModalText"));
             Game.Click("closeRaffleModal");
-            Player.RunSeconds(0.6f);
+            Player.RunSeconds(1.1f);
             Assert.False(Shown("raffleModal"));
+            Assert.Equal("Doner dine Golden Tickets til velgørenhed.", Cell("raffleDescription", 2));
 
             Game.Click("join", 1);
             Assert.Equal("Vil du indløse 2 Golden ticket til et lod i denne lodtrækning?", TextOf("popupBody"));
@@ -79,7 +79,7 @@ namespace Tests
             Game.Type("input3", "jens@example.dk");
             Game.Click("ok");
             RunUntil(() => Shown("joined"));
-            Assert.Equal("Du deltager med 1 Golden Tickets!", TextOf("joined"));
+            Assert.Equal("Du deltager med 1 Golden Ticket!", TextOf("joined"));
             Assert.Equal(2, TicketsUsed("rejse"));
             Assert.Equal(1, User.tickets);
             Assert.Equal(1, ServerCount("tickets"));

@@ -44,6 +44,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AutoSubmittedCodePrizeWaitsForTheButton()
+        {
+            Won("code");
+            Game.Find("codeScreen").GetComponent<WinCodeScreen>().AutoSubmit(Game.Find("winScene").GetComponent<RedeemCodePanel>());
+            RunUntil(() => TextOf("prizesCount") == "1");
+            Player.RunFrames(30);
+            Assert.False(OnScreen("shareScreen"));
+            Assert.True(Shown("claim"));
+
+            Game.Click("claim");
+            RunUntil(() => OnScreen("shareScreen"));
+            Assert.Single(ServerPrizes());
+        }
+
+        [Fact]
         public void PostalPrizeNeedsEveryFieldAndSendsTheAddress()
         {
             Won("post");
@@ -69,6 +84,12 @@ namespace Tests
             Assert.Equal("Du har nu 1 Golden Ticket. Du kan bruge dine golden tickets til at vinde store præmier.", TextOf("goldenTicketText"));
             Assert.Equal(1, User.tickets);
             Assert.Equal("1", TextOf("ticketsCount"));
+
+            Data(d => OnlyPartner(d, "code"));
+            Call<object>("ScanResult", ("key", "kvittering2"), ("result", "tekst"), ("isAndroid", false));
+            Game.Find("winScene").GetComponent<RedeemCodePanel>().showPrizeScreen(MApp.instance.server.getPendingSpin().Result);
+            Game.Click("claim");
+            RunUntil(() => OnScreen("shareScreen"));
         }
 
         [Fact]
