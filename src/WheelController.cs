@@ -73,6 +73,8 @@ public class WheelController : MonoBehaviour
 		var controls = spinObject.GetComponent<WheelInteractionControl>();
 		rotationSpeed = controls.rotationSpeed;
 		friction = controls.friction;
+		// Destroy waits for the end of the frame; disabled, the control can't turn the wheel again first.
+		controls.enabled = false;
 		Destroy(controls);
 		
 		float tolerance = degreesPerField * 0.5f;
@@ -124,9 +126,9 @@ public class WheelController : MonoBehaviour
 			spinObject.transform.Rotate(new Vector3(0, rotationSpeed));
 			rotationSpeed *= friction;
 			
-			// Must stay above the 0.003 cut-off used in the simulation, or the wheel would stop
-			// short of the predicted angle.
-			if (Mathf.Abs(rotationSpeed) < 0.01f)
+			// Must match the 0.003 cut-off used in the simulation, or the wheel would stop short
+			// of the predicted angle.
+			if (Mathf.Abs(rotationSpeed) < 0.003f)
 			{
 				isLandingOnField = false;
 				

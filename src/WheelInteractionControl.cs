@@ -77,10 +77,10 @@ public class WheelInteractionControl : MonoBehaviour
         // first frame up to maxDragDelay.
         this.transform.localRotation = Quaternion.Slerp(this.transform.localRotation, Quaternion.AngleAxis(angle, new Vector3(0f, -1f, 0f)), dragSlerp);
 
-        dragSlerp = dragDelay + dragDelayModifier;
+        dragSlerp = dragSlerp + dragDelayModifier;
         dragSlerp = Mathf.Min(dragSlerp, maxDragDelay);
-        // Speed is the Euler y change over one frame; crossing 0/360 gives a jump of about 360.
-        rotationSpeed = this.transform.localRotation.eulerAngles.y - lastRot.eulerAngles.y;
+        // Speed is the Euler y change over one frame, taken the short way across 0/360.
+        rotationSpeed = Mathf.DeltaAngle(lastRot.eulerAngles.y, this.transform.localRotation.eulerAngles.y);
         lastRot = this.transform.localRotation;
     }
 
@@ -141,7 +141,7 @@ public class WheelInteractionControl : MonoBehaviour
 				{
 					handleDragProgress();
 				}
-				if (Input.GetMouseButtonUp(0))
+				if (Input.GetMouseButtonUp(0) && isInteracting)
 				{
 					handleDragEnd();
 				}
@@ -156,7 +156,7 @@ public class WheelInteractionControl : MonoBehaviour
 						startPos = Input.GetTouch(0).position;
 						handleDragStart();
 					}
-					else if (touch.phase == TouchPhase.Ended)
+					else if (touch.phase == TouchPhase.Ended && isInteracting)
 					{
 						handleDragEnd();
 					}

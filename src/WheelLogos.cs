@@ -8,8 +8,8 @@ public class WheelLogos : MonoBehaviour
     {
         var rt = GetComponent<RectTransform>();
 
-        while (transform.childCount > 0) {
-            Destroy (transform.GetChild(0).gameObject);
+        foreach (Transform child in transform) {
+            Destroy (child.gameObject);
         }
 
         float width = rt.rect.width;

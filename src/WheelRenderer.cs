@@ -28,8 +28,7 @@ public class WheelRenderer : Graphic {
         var width = rectTransform.rect.width;
         var height = rectTransform.rect.height; 
 
-        // This is the run length, rounded. For example, 50 triangles and 4 logos give 13, so the
-        // colour switches at triangles 13, 26 and 39.
+        // The run length, rounded, is only logged. For example, 50 triangles and 4 logos give 12.
         var trianglesPerWheel = Mathf.RoundToInt((float)triangles / logos.Count);
 
 
@@ -42,9 +41,9 @@ public class WheelRenderer : Graphic {
             Vector2 pos1 = new Vector2(Mathf.Cos(angle1) * width / 2, Mathf.Sin(angle1) * height / 2);
             Vector2 pos2 = new Vector2(Mathf.Cos(angle2) * width / 2, Mathf.Sin(angle2) * height / 2);
 
-            // Integer division groups the triangles into runs: even runs are light and odd runs
-            // are dark.
-            var color = i / trianglesPerWheel % 2 == 0 ? lightColor : darkColor;
+            // Integer division gives the logo slice the triangle starts in: even slices are light
+            // and odd slices are dark.
+            var color = i * logos.Count / triangles % 2 == 0 ? lightColor : darkColor;
             helper.AddVert(pos1, color,Vector2.zero);
             helper.AddVert(pos2, color,Vector2.zero);
             helper.AddVert(Vector2.zero, color,Vector2.zero);

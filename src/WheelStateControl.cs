@@ -151,10 +151,10 @@ public class WheelStateControl : MonoBehaviour
 		instructionsHashtable.Add("y", 0.0f );
 		instructionsHashtable.Add("x",  0.0f );
 		instructionsHashtable.Add("EaseType",  "easeOutCubic" );
-		// Calls SetActive(false) on the instructions once the tween ends.
+		// Calls SetActive(true) on the instructions once the tween ends, so they stay shown.
 		instructionsHashtable.Add("oncomplete", "SetActive" );
 		instructionsHashtable.Add("oncompletetarget", spinInstructions );
-		instructionsHashtable.Add("oncompleteparams", false );
+		instructionsHashtable.Add("oncompleteparams", true );
 		spinInstructions.SetActive(true);
 		// ScaleFrom grows from zero up to the scale the instructions have now.
 		iTween.ScaleFrom(spinInstructions, instructionsHashtable);
@@ -170,7 +170,7 @@ public class WheelStateControl : MonoBehaviour
 		instructionsHashtable.Add("EaseType",  "easeOutCubic" );
 		instructionsHashtable.Add("oncomplete", "SetActive" );
 		instructionsHashtable.Add("oncompletetarget", spinInstructions );
-		instructionsHashtable.Add("oncompleteparams", false );
+		instructionsHashtable.Add("oncompleteparams", true );
 		spinInstructions.SetActive(true);
 		iTween.ScaleTo(spinInstructions, instructionsHashtable);
 	}

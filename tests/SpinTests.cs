@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -32,13 +33,30 @@ namespace Tests
             }
         }
 
+        static float Angle(Transform logo)
+        {
+            var p = logo.GetComponent<RectTransform>().anchoredPosition;
+            return Mathf.Atan2(p.y, p.x) * Mathf.Rad2Deg;
+        }
+
         [Fact]
         public void FastDragLandsOnTheWonPartnersFieldAndOpensTheWin()
         {
             OpenWheel(true);
             var prize = MApp.instance.pendingPrize;
             Assert.NotNull(prize);
-            Assert.Equal(4, Game.Find("wheelRenderer").transform.childCount);
+            var renderer = Game.Find("wheelRenderer").GetComponent<WheelRenderer>();
+            Assert.True(Task.Run(renderer.ReloadLogos).Wait(5000));
+            Player.RunFrames(1);
+            var logos = renderer.transform.Cast<Transform>().ToList();
+            Assert.Equal(4, logos.Count);
+            // Each triangle wholly inside a logo's slice has that logo's colour, light and dark in turn.
+            float step = 360f / renderer.triangles;
+            for (int i = 0; i < renderer.triangles; i++)
+            {
+                int k = logos.FindIndex(l => Mathf.Abs(Mathf.DeltaAngle(Angle(l), (i + 0.5f) * step)) <= 45 - step / 2);
+                if (k >= 0) Assert.Equal(k % 2 == 0 ? renderer.lightColor : renderer.darkColor, renderer.vertices.colors[i * 3]);
+            }
 
             Circle(20, 30);
             Assert.True(Shown("goodLuck"));
@@ -48,7 +66,8 @@ namespace Tests
             float slice = 360f / partners.Count;
             float field = slice * partners.FindIndex(p => p.id == prize.partner.id) + slice / 2;
             float angle = Game.Find("spinObject").transform.localEulerAngles.y;
-            Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(angle, field)), 0, slice / 2);
+            // Within the wheel's landing tolerance, half of an 18 degree field.
+            Assert.InRange(Mathf.Abs(Mathf.DeltaAngle(angle, field)), 0, 9);
 
             Player.RunSeconds(3.6f);
             Assert.Equal(MAppConstants.SCENE_WIN, Player.sceneName);
@@ -64,6 +83,20 @@ namespace Tests
             Assert.True(Shown("spinInstructions"));
             Assert.False(Shown("goodLuck"));
             Assert.Equal(MAppConstants.SCENE_SPIN, Player.sceneName);
+
+            // A click off the wheel is no drag; a short slow drag across 0/360 degrees is no spin.
+            var interaction = Game.Find("spinObject").GetComponent<WheelInteractionControl>();
+            int fails = 0;
+            interaction.onSpinFail.AddListener(() => fails++);
+            Player.SetMouse(100, 100, true);
+            Player.Frame();
+            Player.SetMouse(100, 100, false);
+            Player.Frame();
+            Assert.Equal(0, fails);
+            interaction.rotationSpeed = 0;
+            interaction.transform.localRotation = Quaternion.identity;
+            Circle(-2, 1);
+            Assert.False(Shown("goodLuck"));
 
             OpenWheel(false);
             Assert.Null(MApp.instance.pendingPrize);
