@@ -53,7 +53,10 @@ public class CameraSceneController : MonoBehaviour {
         }
 
         // Prompt user with push notification dialog
-        MApp.instance.GetComponent<PushHandler>().RegisterForPushNotifications();
+        if (MApp.instance != null)
+        {
+            MApp.instance.GetComponent<PushHandler>().RegisterForPushNotifications();
+        }
     }
     
     // Use this for initialization

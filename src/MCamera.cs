@@ -73,6 +73,7 @@ public class MCamera : MonoBehaviour {
 		t.SetPixels (webCam.GetPixels ());
 		t.Apply ();
 		byte[] b = t.EncodeToPNG ();
+		Destroy (t);
 		return b;
 	}
 	
@@ -121,7 +122,7 @@ public class MCamera : MonoBehaviour {
 
 	void OnGUI()
 	{
-		if (showDebug)
+		if (showDebug && webCam != null)
 		{
 			var text = "web cam size = " + webCam.width + " x " + webCam.height;
 			text += "\nrotation = " + webCam.videoRotationAngle;

@@ -59,10 +59,10 @@ public class OnboardingSceneControl : MonoBehaviour {
         slideIndex = slides.Count - 1;
         currentSlide = slides [slideIndex].GetComponent<Panel> ();
         currentSlide.animatablePosition = 0.5f;
+        SetSlideLeftAndRightTargets();
 
         if(slideIndexIndicator != null){
-            // Index 3 assumes there are four slides.
-            slideIndexIndicator.GetComponent<SlideIndexIndicator> ().SetIndex (3);
+            slideIndexIndicator.GetComponent<SlideIndexIndicator> ().SetIndex (slideIndex);
         }
     }
 

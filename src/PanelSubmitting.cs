@@ -28,6 +28,7 @@ public class PanelSubmitting : Panel {
 
 		base.Open ();
 
+		scanLine.SetActive(true);
 		ScanlineLoop ();
 
 		// Reset - hide these
@@ -59,7 +60,7 @@ public class PanelSubmitting : Panel {
 		hash.Add ("time", time);
 		hash.Add ("scale", new Vector3 (0f, 0f, 0f));
 		hash.Add ("delay", delay);
-		hash.Add ("EasingType", "easeOutBack");
+		hash.Add ("EaseType", "easeOutBack");
 
 		iTween.ScaleFrom (go, hash);
 	}
@@ -70,7 +71,7 @@ public class PanelSubmitting : Panel {
 		Hashtable hash = new Hashtable ();
 		hash.Add ("time", 1.30);
 		hash.Add ("scale", new Vector3(0.0f, 0.0f, 0.0f));
-		hash.Add ("EasingType", "easeOutBack");
+		hash.Add ("EaseType", "easeOutBack");
 
 		iTween.ScaleFrom (scanLine, hash);
 

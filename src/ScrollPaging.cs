@@ -73,11 +73,11 @@ public class ScrollPaging : MonoBehaviour, IEndDragHandler, IDragHandler, IBegin
 		var count = scrollRect.content.childCount - 1;
 		// Doubling the last drag delta lets a flick carry on to the next page. For example,
 		// position 0.4 and velocity 0.1 with 4 gaps give 0.6, which rounds to page 2 (offset 0.5).
-		var offset = scrollRect.horizontalNormalizedPosition + scrollVelocity * 2;
+		var offset = Mathf.Clamp01(scrollRect.horizontalNormalizedPosition + scrollVelocity * 2);
 
 		scroll = new ScrollTo {
 			fromOffset = scrollRect.horizontalNormalizedPosition,
-			toOffset = Mathf.Round(offset * count) / count,
+			toOffset = count > 0 ? Mathf.Round(offset * count) / count : 0,
 			startTime = Time.timeSinceLevelLoad
 		};
 		previousOffset = null;
@@ -97,7 +97,7 @@ public class ScrollPaging : MonoBehaviour, IEndDragHandler, IDragHandler, IBegin
 
 		scroll = new ScrollTo {
 			fromOffset = offset,
-			toOffset = (1f / childCount) * page,
+			toOffset = childCount > 0 ? (1f / childCount) * page : 0,
 			startTime = Time.timeSinceLevelLoad
 		};
 
@@ -110,7 +110,8 @@ public class ScrollPaging : MonoBehaviour, IEndDragHandler, IDragHandler, IBegin
 		if (scroll.HasValue) {
 			var s = scroll.Value;
 			
-			if (s.startTime > Time.timeSinceLevelLoad + 0.3f) {
+			// Cleared once the previous frame was past the end, so the target itself has been set.
+			if (Time.timeSinceLevelLoad - Time.deltaTime > s.startTime + 0.3f) {
 				scroll = null;
 				return;
 			}

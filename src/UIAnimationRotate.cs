@@ -18,7 +18,7 @@ public class UIAnimationRotate : MonoBehaviour {
 		rt = target.GetComponent<RectTransform>();
 		if(useCurrentPositionAtStart)
 		{
-			startPos = rt.rotation.z;
+			startPos = rt.rotation.eulerAngles.z;
 		}
 	}
 	/// <summary>

@@ -139,6 +139,21 @@ namespace Tests
             Assert.Equal(1f, pager.horizontalNormalizedPosition, 3);
             Player.RunSeconds(9f);
             Assert.Equal(1f, pager.horizontalNormalizedPosition, 3);
+
+            Game.Drag(new Vector2(0, 1000), new Vector2(1000, 1000), 3, "titlePages");
+            Player.RunSeconds(0.5f);
+            Assert.Equal(0f, pager.horizontalNormalizedPosition, 3);
+            Assert.Equal("dotActive", Game.Find("pageIndicator").GetComponentsInChildren<Image>()[0].sprite.name);
+        }
+
+        [Fact]
+        public void OnePageStaysPutWhenDraggedAndAutoscrolled()
+        {
+            OpenCamera(d => d["status"]["frontpage"].AsArray().RemoveAt(1));
+            Player.RunSeconds(5.5f);
+            Game.Drag(new Vector2(800, 1000), new Vector2(400, 1000), 4, "titlePages");
+            Player.RunSeconds(0.5f);
+            Assert.Equal(0f, Game.Find("titlePagesContent").GetComponent<RectTransform>().anchoredPosition.x);
         }
     }
 }

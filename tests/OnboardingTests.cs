@@ -16,6 +16,8 @@ namespace Tests
         {
             NewPhone();
             ReachScene(MAppConstants.SCENE_ONBOARDING);
+            var icon = Game.Find("slideIcon").transform;
+            icon.rotation = Quaternion.Euler(0, 0, 90);
             Player.RunFrames(2);
 
             Game.Drag(new Vector2(900, 900), new Vector2(800, 900));
@@ -25,6 +27,12 @@ namespace Tests
             for (int i = 2; i <= 4; i++)
             {
                 Game.Drag(new Vector2(900, 900), new Vector2(300, 900));
+                if (i == 2)
+                {
+                    // The icon turns on from where it stands.
+                    RunUntil(() => Mathf.Abs(Mathf.DeltaAngle(icon.eulerAngles.z, 90)) > 1);
+                    Assert.InRange(icon.eulerAngles.z, 90, 359);
+                }
                 Player.RunFrames(30);
                 Assert.Equal(0f, position("slide" + (i - 1)), 3);
                 Assert.Equal(0.5f, position("slide" + i), 3);

@@ -44,6 +44,14 @@ namespace Tests
             Assert.Equal("Scanner din kvittering", TextOf("resultHeadline"));
         }
 
+        void Scanned()
+        {
+            NewPhone();
+            ReachScene(MAppConstants.SCENE_ONBOARDING);
+            Scan(receipt);
+            RunUntil(() => TextOf("resultHeadline") == "Tillykke!");
+        }
+
         static string ErrorShown()
         {
             RunUntil(() => Game.Find("errorScreen").GetComponent<Panel>().animatablePosition == 0.5f);
@@ -53,10 +61,7 @@ namespace Tests
         [Fact]
         public void NewReceiptGivesASpinAndTheSuccessButtonOpensTheWheel()
         {
-            NewPhone();
-            ReachScene(MAppConstants.SCENE_ONBOARDING);
-            Scan(receipt);
-            RunUntil(() => TextOf("resultHeadline") == "Tillykke!");
+            Scanned();
             Assert.True(Shown("goToSpin"));
             Assert.Equal(1, User.spins);
             Assert.Equal(1, ServerCount("spins"));
@@ -64,10 +69,6 @@ namespace Tests
             Game.Click("goToSpin");
             Player.RunFrames(1);
             Assert.Equal(MAppConstants.SCENE_SPIN, Player.sceneName);
-
-            Scan(receipt);
-            Assert.Equal("Hov! Denne kvittering er allerede scannet", ErrorShown());
-            Assert.Equal(1, ServerCount("spins"));
 
             Scan(null);
             Assert.StartsWith("Ups! Vi kan ikke genkende din kvittering.", ErrorShown());
@@ -78,6 +79,20 @@ namespace Tests
             Game.Click("cancel");
             Player.RunFrames(1);
             Assert.Equal(MAppConstants.SCENE_CAMERA, Player.sceneName);
+        }
+
+        [Fact]
+        public void ASecondPhotoOfTheSameReceiptShowsTheScanLineAndIsRefused()
+        {
+            Scanned();
+            Game.Click("retake");
+            Game.Click("shutter");
+            Player.RunFrames(20);
+            Game.Click("accept");
+            Player.RunFrames(1);
+            Assert.True(Shown("scanLine"));
+            Assert.Equal("Hov! Denne kvittering er allerede scannet", ErrorShown());
+            Assert.Equal(1, ServerCount("spins"));
         }
     }
 }
