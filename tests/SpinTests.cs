@@ -54,7 +54,7 @@ namespace Tests
             float step = 360f / renderer.triangles;
             for (int i = 0; i < renderer.triangles; i++)
             {
-                int k = logos.FindIndex(l => Mathf.Abs(Mathf.DeltaAngle(Angle(l), (i + 0.5f) * step)) <= 45 - step / 2);
+                int k = logos.FindIndex(l => Mathf.Abs(Mathf.DeltaAngle(Angle(l), (i + 0.5f) * step)) <= 180f / logos.Count - step / 2);
                 if (k >= 0) Assert.Equal(k % 2 == 0 ? renderer.lightColor : renderer.darkColor, renderer.vertices.colors[i * 3]);
             }
 
