@@ -112,7 +112,7 @@ public class CameraSceneController : MonoBehaviour {
     // Otherwise, display the campaign introduction
     public void ShowIntroLegal()
     {
-        if (PlayerPrefs.GetInt("LegalAccept") == 1)
+        if (PlayerPrefs.GetInt(MAppConstants.TERMS_ACCEPTED) == 1)
         {
             base.gameObject.GetComponent<NavigationController>().navigateToPanel(introScreen2);
         }

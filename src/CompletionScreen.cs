@@ -47,7 +47,7 @@ public class CompletionScreen : MonoBehaviour
 
 	public void Scan()
 	{
-		SceneManager.LoadScene ("camera");
+		SceneManager.LoadScene (MAppConstants.SCENE_CAMERA);
 	}
 
 	public void goToVouchers()
@@ -56,6 +56,6 @@ public class CompletionScreen : MonoBehaviour
 	}
 	public void goToTickets()
 	{
-		SceneManager.LoadScene ("tickets");
+		SceneManager.LoadScene (MAppConstants.SCENE_TICKETS);
 	}
 }

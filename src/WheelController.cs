@@ -47,8 +47,7 @@ public class WheelController : MonoBehaviour
 		Vector3 pos;
 		var angleInDegrees = targetDegrees;
 		
-		// Degrees to radians (pi / 180).
-		var angleInRad = angleInDegrees * 0.0174532924f;
+		var angleInRad = angleInDegrees * Mathf.Deg2Rad;
 		float x = Mathf.Cos(angleInRad);
 		float y = Mathf.Sin(angleInRad);
 		pos = new Vector3(x, y, 0)*5;
