@@ -57,9 +57,7 @@ public class OCRWebservice : MonoBehaviour {
 			try {
 				JSONObject j = new JSONObject(w.text);
 				// Only the first text block of the first page is read.
-				var txt = j.GetField ("OCRText") [0] [0].str;
-				
-				result = txt;
+				result = j.GetField ("OCRText") [0] [0].str;
 				
 				Debug.Log ("OCR result: " + result);
 				SendMessage (onResult, result);
@@ -98,11 +96,11 @@ public class OCRWebservice : MonoBehaviour {
 		
 		
 		
-		string a = string.Format("result: {0}", result);
+		string text = string.Format("result: {0}", result);
 		
 		// Draw the Label text at the top of the screen
 		
-		GUI.Label(rect, a, style);
+		GUI.Label(rect, text, style);
 
 	}
 

@@ -268,7 +268,7 @@ public class ParseServer {
 
         return new AsyncVoid();
       } catch (Exception e) {
-        var inner = e is AggregateException ? (from f in ((AggregateException)e).Flatten().InnerExceptions select f).First() : e;
+        var inner = e is AggregateException ? ((AggregateException)e).Flatten().InnerExceptions.First() : e;
         if(inner.Message == "Not enough tickets") {
           throw new NotEnoughTicketsException();
         } else {
@@ -348,8 +348,7 @@ internal class ServerListResponse {
       throw new ServerResponse.InvalidResponseException("Invalid server response", null);
     }
 
-    var arr = (List<Dictionary<string, object>>)task.Result;
-    data = (from dict in arr
+    data = (from dict in result
       select new ServerResponse(dict)).ToList();
   }
 
@@ -378,7 +377,7 @@ public class ServerResponse {
       throw new InvalidResponseException("Invalid server response (got " + task.Result.GetType() + ")", null);
     }
 
-    data = (Dictionary<string, object>)task.Result;
+    data = result;
 
     Debug.Log("Response: ");
     foreach(var pair in data) {

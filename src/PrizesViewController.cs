@@ -95,7 +95,7 @@ public class PrizesViewController : MonoBehaviour {
         // Add headers to each and then a list of each
         IEnumerable<ServerPrize> activePrizes = nonExpired.Where(prize => !prize.used);
         // Used prizes that have expired appear only under the expired header.
-        IEnumerable<ServerPrize> usedPrizes = nonExpired.Where(prize => { bool test = true; return prize.used == test; });
+        IEnumerable<ServerPrize> usedPrizes = nonExpired.Where(prize => prize.used);
         IEnumerable<ServerPrize> expiredPrizes = regularPrizes.Where(prize => prize.expirationDate <= System.DateTime.Now);
 
         // Active prizes

@@ -19,11 +19,8 @@ public class ServerQuiz {
     question = data.getValue<string>("question");
 
     try {
-      var ans = data.getValue<object>("answers");
-      var answerList = (List<object>)ans;
-      var strings = (from x in answerList
-                     select (string)x).ToList<string>();
-      answers = strings;      
+      answers = (from x in (List<object>)data.getValue<object>("answers")
+                 select (string)x).ToList();
     } catch (InvalidCastException e) {
       throw new ServerResponse.InvalidResponseException("Invalid answers value: " + e.Message, data.data);
     }

@@ -34,15 +34,13 @@ public class UIAnimationRotate : MonoBehaviour {
 		}
 		if(play)
 		{
-			float animatedElement = endPos;
-			float startPosition = startPos;
 			// onupdate names MoveGuiElement by string, so that method's name and float parameter
 			// must stay as they are.
 			iTween.ValueTo(gameObject,
 			               iTween.Hash(	"time",  time,
 			            				"delay", delay,
-			                            "from",	startPosition,
-			                            "to",	animatedElement,
+			                            "from",	startPos,
+			                            "to",	endPos,
 			                            "onupdatetarget", gameObject,
 			                            "onupdate", "MoveGuiElement",
 			                            "EaseType", easeType

@@ -77,10 +77,10 @@ public class JobQueue
             if (jobs.Count > 0) {
                 // The snapshot is taken and the list emptied before running, so jobs scheduled
                 // during this run wait for the next call.
-                var jobsToRun = jobs.Select(x => x.Clone()).ToList();
+                var jobsToRun = jobs.ToList();
                 jobs.RemoveAll(x => true);
 
-                foreach (Action<int> job in jobsToRun) {
+                foreach (var job in jobsToRun) {
                     // Every job receives 0 as its argument.
                     job(0);
                 }
