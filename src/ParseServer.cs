@@ -169,9 +169,9 @@ public class ParseServer {
    */
   public Task<List<ServerPrize>> getPrizes() {
     return ParseCloud.CallFunctionAsync<object>("GetPrizes", null).ContinueWith(task => {
-      var dict = (List<object>)task.Result;
+      var list = (List<object>)task.Result;
 
-      return (from data in dict
+      return (from data in list
         select new ServerPrize((ParseObject)data)).ToList();
     });
   }
@@ -246,9 +246,9 @@ public class ParseServer {
   public Task<List<ServerCampaign>> getCampaigns() {
     return ParseCloud.CallFunctionAsync<object>("GetRaffles", null).ContinueWith(task => {
       task.ThrowIfFailed();
-      var dict = (List<object>)task.Result;
+      var list = (List<object>)task.Result;
 
-      return (from data in dict
+      return (from data in list
         select new ServerCampaign(new ServerResponse((Dictionary<string, object>)data))).ToList();
     });
   }

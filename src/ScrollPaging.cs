@@ -92,12 +92,12 @@ public class ScrollPaging : MonoBehaviour, IEndDragHandler, IDragHandler, IBegin
 	}
 
 	void scrollToPage(int page) {
-		var childCount = scrollRect.content.childCount - 1;
+		var count = scrollRect.content.childCount - 1;
 		var offset = scrollRect.horizontalNormalizedPosition;
 
 		scroll = new ScrollTo {
 			fromOffset = offset,
-			toOffset = childCount > 0 ? (1f / childCount) * page : 0,
+			toOffset = count > 0 ? (1f / count) * page : 0,
 			startTime = Time.timeSinceLevelLoad
 		};
 

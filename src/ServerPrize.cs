@@ -46,16 +46,16 @@ public class ServerPrize {
 
     objectId = data.ObjectId;
 
-    string prizeId = (string)data["partner"];
+    string partnerId = (string)data["partner"];
     
     
 
-    Debug.Log(prizeId);
+    Debug.Log(partnerId);
 
 
     try
     {
-      partner = MApp.instance.GetStatus().partners.First(p => p.id == prizeId);
+      partner = MApp.instance.GetStatus().partners.First(p => p.id == partnerId);
       Debug.Log(partner);
     }
     catch (InvalidOperationException)

@@ -33,8 +33,8 @@ public class SpinSceneControl : MonoBehaviour
 	public void LandOnPrize()
 	{
 		
-		string prize = MApp.instance.pendingPrize.partner.id;
-		wheelController.LandOnField(prize);
+		string partnerId = MApp.instance.pendingPrize.partner.id;
+		wheelController.LandOnField(partnerId);
 	}
 	
 	public void onPendingSpin(Task<ServerPrize> task)

@@ -35,13 +35,13 @@ public class SwipeDetector : MonoBehaviour
     {
         var distXAbs = Mathf.Abs(end.x - start.x);
         var distYAbs = Mathf.Abs(end.y - start.y);
-        var screenDiff = Screen.height;
+        var screenSide = Screen.height;
         if (distXAbs > distYAbs)
-            screenDiff = Screen.width;
+            screenSide = Screen.width;
         // A mostly horizontal drag on a 1080 px wide screen at 20% needs more than 216 px.
-        var requiredDist = screenDiff * minScreenPercentForValidSwipe / 100.0f;
+        var requiredDist = screenSide * minScreenPercentForValidSwipe / 100.0f;
         // Passes if either axis exceeds the threshold taken from the dominant axis's screen side.
-        var swipeDistance = Mathf.Abs(end.x - start.x) > requiredDist ||
+        var isValidSwipe = Mathf.Abs(end.x - start.x) > requiredDist ||
             Mathf.Abs(end.y - start.y) > requiredDist;
 
         // A drag that is too short still reaches onSwipeEnd, as NONE with distance 0.
@@ -49,7 +49,7 @@ public class SwipeDetector : MonoBehaviour
         float swipeDist = 0.0f;
         float swipeTime = dragEndTime - dragStartTime;
 
-        if (swipeDistance)
+        if (isValidSwipe)
         {
 
             //if the swipe has a distance which is greater than horizontal height

@@ -27,20 +27,20 @@ public class WheelLogos : MonoBehaviour
 
             // Each logo sits in the middle of its slice. With 4 logos the slices are 90 degrees,
             // giving angles 45, 135, 225 and 315.
-            var elementPoint = (360f / logos.Count) * i + (360f / logos.Count) / 2;
+            var elementAngle = (360f / logos.Count) * i + (360f / logos.Count) / 2;
 
-            var elementPointRadians = elementPoint * Mathf.Deg2Rad;
+            var elementAngleRadians = elementAngle * Mathf.Deg2Rad;
 
             // Logos sit on an ellipse at a quarter of the rect's width and height, which is
             // halfway to the rim.
-            var elementPosition = new Vector2(Mathf.Cos(elementPointRadians) * (width / 4), Mathf.Sin(elementPointRadians) * (height / 4));
+            var elementPosition = new Vector2(Mathf.Cos(elementAngleRadians) * (width / 4), Mathf.Sin(elementAngleRadians) * (height / 4));
 
             // Passing false keeps the local layout instead of preserving the world position.
             go.transform.SetParent(transform, false); 
             go.GetComponent<RectTransform>().anchoredPosition = elementPosition;
             go.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 50);
             // Each logo is rotated to line up with its slice angle.
-            go.transform.eulerAngles = new Vector3(0,0,elementPoint);
+            go.transform.eulerAngles = new Vector3(0,0,elementAngle);
 
 
 

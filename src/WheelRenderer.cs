@@ -29,10 +29,10 @@ public class WheelRenderer : Graphic {
         var height = rectTransform.rect.height; 
 
         // The run length, rounded, is only logged. For example, 50 triangles and 4 logos give 12.
-        var trianglesPerWheel = Mathf.RoundToInt((float)triangles / logos.Count);
+        var trianglesPerLogo = Mathf.RoundToInt((float)triangles / logos.Count);
 
 
-        Debug.Log(logos.Count + " logos = " + trianglesPerWheel + " tris");
+        Debug.Log(logos.Count + " logos = " + trianglesPerLogo + " tris");
 
         for (int i = 0; i < triangles; i++)
         {
