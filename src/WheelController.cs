@@ -59,6 +59,9 @@ public class WheelController : MonoBehaviour
 	float rotationSpeed = 0;
 	float friction = 0;
 	bool isLandingOnField = false;
+	// The landing in Update and its simulation stop at the same speed, so the wheel stops at the
+	// predicted angle.
+	const float STOPPED_ROTATION_SPEED = 0.003f;
 	/// <summary>
 	/// Takes over from the drag control: copies its speed and friction, removes it, then picks a
 	/// friction that lets the wheel coast to a stop within half a field of the target.
@@ -106,8 +109,6 @@ public class WheelController : MonoBehaviour
 	
 	private static float endAngleForFriction(float friction, float rotationSpeed, float rotation)
 	{
-		const float STOPPED_ROTATION_SPEED = 0.003f;
-
 		// Replays Update frame by frame: speed times friction each frame until it drops below
 		// 0.003.
 		for(; Mathf.Abs(rotationSpeed) > STOPPED_ROTATION_SPEED; rotationSpeed *= friction)
@@ -125,9 +126,7 @@ public class WheelController : MonoBehaviour
 			spinObject.transform.Rotate(new Vector3(0, rotationSpeed));
 			rotationSpeed *= friction;
 			
-			// Must match the 0.003 cut-off used in the simulation, or the wheel would stop short
-			// of the predicted angle.
-			if (Mathf.Abs(rotationSpeed) < 0.003f)
+			if (Mathf.Abs(rotationSpeed) < STOPPED_ROTATION_SPEED)
 			{
 				isLandingOnField = false;
 				
